@@ -41,10 +41,13 @@ public partial class sweatspawner : Node2D
 			unitSize = instance.Texture.GetSize();
 
 			bool positionValid;
-			// positionValid is never set false here, so the loop always runs exactly once.
 			do {
 				positionValid = true;
 				newPosition = _GetRandomPositionInArea(instance);
+				foreach (Vector2 spawnedPosition in spawnedUnitsPosition)
+				{
+					if (IsOverlapping(newPosition, unitSize, spawnedPosition, unitSize)) positionValid = false;
+				}
 			} while (!positionValid);
 
 			instance.Position = newPosition;
